@@ -1,0 +1,20 @@
+/// <summary>
+/// Creates the "Persistent" object from Resources only if none exists yet, then removes itself so
+/// it runs once per scene load.
+/// </summary>
+public class Bootstrap : UnityEngine.MonoBehaviour
+{
+	private void Awake()
+	{
+		UnityEngine.Cursor.visible = false;
+
+		if (UnityEngine.GameObject.Find("Persistent") == null)
+		{
+			UnityEngine.GameObject persistentGameObject = UnityEngine.Instantiate(UnityEngine.Resources.Load("Persistent") as UnityEngine.GameObject) as UnityEngine.GameObject;
+			persistentGameObject.name = "Persistent";
+		}
+
+		// Only this bootstrap object is destroyed; the persistent one it created stays.
+		UnityEngine.Destroy(this.gameObject);
+	}
+}

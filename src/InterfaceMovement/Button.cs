@@ -1,0 +1,33 @@
+using UnityEngine;
+
+
+namespace InterfaceMovement
+{
+	public class Button : MonoBehaviour
+	{
+		private Renderer cachedRenderer;
+
+		public Button up;
+		public Button down;
+		public Button left;
+		public Button right;
+
+
+		void Start()
+		{
+			cachedRenderer = GetComponent<Renderer>();
+		}
+		
+
+		void Update()
+		{
+			// Requires a ButtonManager on the parent.
+			bool isFocused = transform.parent.GetComponent<ButtonManager>().focusedButton == this;
+
+			var color = cachedRenderer.material.color;
+			// Alpha eases toward 1 when focused and 0.5 otherwise, moving 3 units per second.
+			color.a = Mathf.MoveTowards( color.a, isFocused ? 1.0f : 0.5f, Time.deltaTime * 3.0f );
+			cachedRenderer.material.color = color;
+		}
+	}
+}

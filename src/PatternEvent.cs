@@ -1,0 +1,50 @@
+using UnityEngine;
+
+[System.Serializable]
+[CreateAssetMenu]
+public class PatternEvent : SongEvent
+{
+    /// <summary>
+    /// Each slot is one eighth note; Idle slots are rests.
+    /// </summary>
+    public Pose[] poses = new Pose[8];
+
+    [System.NonSerialized]
+    public SongTime[] poseTimes;
+
+    public void OnEnable()
+    {
+        // poseTimes has the same length as poses; an asset that changes length after enabling
+        // would make them differ.
+        poseTimes = new SongTime[poses.Length];
+    }
+
+    public override void InitializeTimeData(SongTime startTime)
+    {
+        this.startTime = startTime;
+
+        for (int i = 0; i < poseTimes.Length; ++i)
+        {
+            // Slot i falls i eighths after the start, so 8 slots span one measure.
+            poseTimes[i] = startTime + new SongTime(0, 0, i);
+        }
+        
+        // The end is the time of the last pose, not the time after it.
+        endTime = poseTimes[poseTimes.Length - 1];
+    }
+
+    public int GetMaxPossibleScore()
+    {
+        int totalPossible = 0;
+        for (int i = 0; i < poses.Length; ++i)
+        {
+            if (poses[i] != Pose.Idle)
+            {
+                // 5 points per non-Idle pose, matching the best Score value.
+                totalPossible += 5;
+            }
+        }
+
+        return totalPossible;
+    }
+}
