@@ -37,7 +37,7 @@ public class BeatLight : UnityEngine.MonoBehaviour
 
 	private void Start()
 	{
-		musicState = (UnityEngine.FindObjectOfType(typeof(MusicState)) as MusicState);
+		musicState = (UnityEngine.Object.FindObjectOfType(typeof(MusicState)) as MusicState);
 		// Uses tempo section index 1, the same one MusicState uses, so beat times here agree with
 		// its song clock.
 		tempoSection = musicState.SongData.koreography.GetTempoSectionAtIndex(1);

@@ -10,11 +10,12 @@ public class Bootstrap : UnityEngine.MonoBehaviour
 
 		if (UnityEngine.GameObject.Find("Persistent") == null)
 		{
-			UnityEngine.GameObject persistentGameObject = UnityEngine.Instantiate(UnityEngine.Resources.Load("Persistent") as UnityEngine.GameObject) as UnityEngine.GameObject;
+			UnityEngine.GameObject persistentGameObject = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Persistent") as UnityEngine.GameObject) as UnityEngine.GameObject;
 			persistentGameObject.name = "Persistent";
+			UnityEngine.Object.DontDestroyOnLoad(persistentGameObject);
 		}
 
 		// Only this bootstrap object is destroyed; the persistent one it created stays.
-		UnityEngine.Destroy(this.gameObject);
+		UnityEngine.Object.Destroy(this.gameObject);
 	}
 }

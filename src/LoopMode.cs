@@ -1,0 +1,11 @@
+/// <summary>
+/// What a clip does at its end. Default takes the animator's DefaultLoopMode.
+/// </summary>
+public enum LoopMode
+{
+	Default,
+	Once,
+	Loop,
+	PingPong,
+	Clamp
+}
