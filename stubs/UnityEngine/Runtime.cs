@@ -25,7 +25,7 @@ namespace UnityEngine
         static readonly List<Component> components = new List<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> pendingDestroys = new List<Object>();
-        static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> messages = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
         // While a scene is built, Awake and OnEnable wait here until the builder has set every field.
         static List<MonoBehaviour> deferred;
 
@@ -118,7 +118,7 @@ namespace UnityEngine
         internal static object Send(object target, string message, params object[] args)
         {
             Type type = target.GetType();
-            string key = type.FullName + "." + message;
+            KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, message);
             MethodInfo method;
             if (!messages.TryGetValue(key, out method))
             {
