@@ -361,7 +361,7 @@ public class SAT2D
 			// A ray parallel to an edge misses if its origin lies outside that edge's half-plane.
 			if(segmentDotNormal == 0)
 			{
-                if(rayDotNormal > 0f)
+                if(rayDotNormal < 0f)
                     return RayCastHit.Empty;
             }
             else
