@@ -66,17 +66,17 @@ public class HitBox : HitArea
     }
 
     /// <summary>
-    /// The colliderOffset is added to both half extents, so each corner is built as half size plus
-    /// offset, mirrored by sign.
+    /// Each corner is half the size from the middle, moved by colliderOffset, then transformed, as
+    /// the collider's bounds are.
     /// </summary>
     private void UpdateVertices()
     {
 		var tf = transform;
 
 		float extentX = colliderSize.x / 2f + colliderOffset.x;
-		float extentInvX = -extentX;
+		float extentInvX = colliderOffset.x - colliderSize.x / 2f;
 		float extentY = colliderSize.y / 2f + colliderOffset.y;
-		float extentInvY = -extentY;
+		float extentInvY = colliderOffset.y - colliderSize.y / 2f;
 
         centre = tf.TransformPoint(colliderOffset);
         vertices[0] = tf.TransformPoint(extentX, extentInvY, 0);
