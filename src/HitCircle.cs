@@ -57,13 +57,13 @@ public class HitCircle : HitArea
     }
 
     /// <summary>
-    /// The offset is added without rotation or scale, unlike the polygon shapes, and the radius
-    /// comes from the world bounds' x extent.
+    /// The offset is transformed with the position, rotation and scale, like the polygon shapes,
+    /// and the radius comes from the world bounds' x extent.
     /// </summary>
     private void UpdateVertices()
     {
         var tf = transform;
-        centre = tf.position + (Vector3)colliderOffset;
+        centre = tf.TransformPoint(colliderOffset);
         radius = circleCollider.bounds.extents.x;
 
         aabb = Rect.MinMaxRect(centre.x - radius, centre.y - radius, centre.x + radius, centre.y + radius);
