@@ -29,8 +29,8 @@ public class PatternEvent : SongEvent
             poseTimes[i] = startTime + new SongTime(0, 0, i);
         }
         
-        // The end is the time of the last pose, not the time after it.
-        endTime = poseTimes[poseTimes.Length - 1];
+        // The end is the eighth after the last slot, so a pose in that slot is played and scored.
+        endTime = startTime + new SongTime(0, 0, poseTimes.Length);
     }
 
     public int GetMaxPossibleScore()

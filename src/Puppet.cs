@@ -110,9 +110,12 @@ public class Puppet : MonoBehaviour
 
         this.songEvent = songEvent;
         takingTurn = true;
-        // Index 0 is the target even if poses[0] is Idle; SetNextTargetPose only skips Idle after
-        // the first pose is scored.
+        // The lead walks every slot from 0; the player's first target is the first non-Idle pose.
         targetPoseIndex = 0;
+        if (!isNPC && (songEvent as PatternEvent).poses[0] == Pose.Idle)
+        {
+            SetNextTargetPose(songEvent as PatternEvent);
+        }
         totalScoreForPattern = 0;
 
         // Make sure our timing is as accurate as possible!
