@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class TweeImporterTests
+{
+	static Story Import(string twee)
+	{
+		Host.Clear();
+		Story story = ScriptableObject.CreateInstance<Story>();
+		story.tweeFile = new TextAsset(twee);
+		story.startingPassage = "Start";
+		TweeImporter.Import(story);
+		return story;
+	}
+
+	static Storyteller Teller(List<string> events)
+	{
+		Storyteller storyteller = new GameObject("Storyteller").AddComponent<Storyteller>();
+		storyteller.OnLine.AddListener(delegate (string line) { events.Add(line); });
+		storyteller.OnChoice.AddListener(delegate (PassageNode passage) { events.Add("choice " + passage.links[0].text); });
+		storyteller.OnEnded.AddListener(delegate { events.Add("ended"); });
+		return storyteller;
+	}
+
+	/// <summary>
+	/// Plays the story to its end: the next line after each line, the first link at a choice.
+	/// </summary>
+	static List<string> Play(Story story)
+	{
+		List<string> events = new List<string>();
+		Storyteller storyteller = Teller(events);
+		storyteller.StartStory(story);
+		while (storyteller.IsActive && events.Count < 20)
+		{
+			if (events[events.Count - 1].StartsWith("choice ")) storyteller.NextPassage();
+			else storyteller.NextLine();
+		}
+		return events;
+	}
+
+	[Fact]
+	public void ImportedStoryPlaysAsWritten()
+	{
+		Story story = Import(@"
+:: Start [intro stage]
+<<set $name to ""Root"">>
+<<set $reps = 2>>
+<<set $reps *= 3>>
+Hello $name, you did $reps reps.
+<<if $reps gt 10>>
+Too many.
+<<elseif $reps is 6 and $name eq ""Root"">>
+Six it is.
+<<else>>
+Too few.
+<<endif>>
+[[Flex|Stage][$pumped to true]]
+
+:: Stage
+<<if $pumped>>Pumped!<<endif>> <<display ""Bow"">>
+
+:: Bow
+The crowd cheers.
+");
+
+		Assert.Equal(new[] { "intro", "stage" }, story.GetPassage("Start").tags);
+		Assert.Equal(new[] { "Hello Root, you did 6 reps.", "Six it is.", "choice Flex", "Pumped!", "The crowd cheers.", "ended" }, Play(story));
+	}
+
+	[Theory]
+	[InlineData("Intro.twee", "Intro", 5)]
+	[InlineData("Outro.twee", "Outro", 5)]
+	public void ShippedStoriesPlayEveryLine(string file, string passage, int lines)
+	{
+		Host.Clear();
+		Story story = Art.Story(file, passage);
+		List<string> expected = new List<string>(story.GetPassage(passage).body.Split('\n'));
+		expected.Add("ended");
+
+		List<string> played = Play(story);
+
+		Assert.Equal(lines + 1, played.Count);
+		Assert.Equal(expected, played);
+	}
+
+	[Fact]
+	public void DataSerializeAndDeserializeKeepEveryKindOfEntry()
+	{
+		StorytellerData data = new StorytellerData();
+		data.SetBoolean("flexed", true);
+		data.SetFloat("reps", 2.5f);
+		data.SetString("name", "Root");
+		data.SelectChoice("Stage");
+		data.SelectAction("bow");
+		data.SetVisited("Start");
+		data.SetVisited("Start");
+
+		StorytellerData copy = new StorytellerData();
+		copy.SetBoolean("stale", true);
+		copy.Deserialize(data.Serialize());
+
+		Assert.True(copy.GetBoolean("flexed"));
+		Assert.Equal(2.5f, copy.GetFloat("reps"));
+		Assert.Equal("Root", copy.GetString("name"));
+		Assert.True(copy.SelectedChoice("Stage"));
+		Assert.True(copy.SelectedAction("bow"));
+		Assert.Equal(2, copy.GetVisited("Start"));
+		Assert.False(copy.HasBoolean("stale"));
+	}
+
+	[Theory]
+	[InlineData("2 gt 1", "yes")]
+	[InlineData("1 neq \"1\"", "no")]
+	[InlineData("true gt false", "no")]
+	[InlineData("\"b\" gte \"a\"", "no")]
+	public void ConditionIsFalseOnMismatchedTypesAndUnfitOperators(string condition, string expected)
+	{
+		Story story = Import(":: Start\n<<if " + condition + ">>yes<<else>>no<<endif>>");
+
+		Assert.Equal(new[] { expected, "ended" }, Play(story));
+	}
+
+	[Theory]
+	[InlineData("+=", "8")]
+	[InlineData("-=", "4")]
+	[InlineData("*=", "12")]
+	[InlineData("/=", "3")]
+	public void SetterCompoundOperatorsApplyToTheCurrentValue(string operation, string expected)
+	{
+		Story story = Import(":: Start\n<<set $x to 6>><<set $x " + operation + " 2>>$x");
+
+		Assert.Equal(new[] { expected, "ended" }, Play(story));
+	}
+
+	[Theory]
+	[InlineData(LinkType.Link, true)]
+	[InlineData(LinkType.Choice, false)]
+	[InlineData(LinkType.Action, false)]
+	public void ChoiceAndActionLinksAreOfferedUntilTakenOnce(LinkType type, bool offeredAgain)
+	{
+		Story story = Import(":: Start\n[[Again|Start]]");
+		LinkNode link = (LinkNode)story.GetPassage("Start").children[0];
+		link.type = type;
+		link.linkID = "again";
+		List<string> events = new List<string>();
+		Storyteller storyteller = Teller(events);
+
+		storyteller.StartStory(story);
+		storyteller.NextPassage();
+
+		Assert.Equal(offeredAgain ? new[] { "choice Again", "choice Again" } : new[] { "choice Again", "ended" }, events);
+	}
+}
