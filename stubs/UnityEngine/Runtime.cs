@@ -297,7 +297,7 @@ namespace UnityEngine
             }
             obj.destroyed = true;
             Component destroyedComponent = obj as Component;
-            if (destroyedComponent != null)
+            if (!ReferenceEquals(destroyedComponent, null))
             {
                 components.Remove(destroyedComponent);
                 if (!(destroyedComponent is Transform))
