@@ -106,12 +106,10 @@ namespace UnityEngine
         const float ScreenWidth = 1280f;
         const float ScreenHeight = 720f;
 
-        public bool orthographic { get; set; }
         public float orthographicSize { get; set; }
 
         public Camera()
         {
-            orthographic = true;
             orthographicSize = 5f;
         }
 
@@ -146,13 +144,7 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
-
-        public float length
-        {
-            get { return (float)samples / frequency; }
-        }
 
         /// <summary>
         /// A silent clip of the given length.
@@ -162,7 +154,6 @@ namespace UnityEngine
             AudioClip clip = new AudioClip();
             clip.name = name;
             clip.samples = lengthSamples;
-            clip.channels = channels;
             clip.frequency = frequency;
             return clip;
         }

@@ -265,12 +265,10 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; private set; }
-        public int buildIndex { get; private set; }
 
-        internal Scene(string name, int buildIndex) : this()
+        internal Scene(string name) : this()
         {
             this.name = name;
-            this.buildIndex = buildIndex;
         }
     }
 

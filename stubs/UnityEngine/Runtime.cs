@@ -484,7 +484,7 @@ namespace UnityEngine
                     DestroyNow(gameObject);
                 }
             }
-            activeScene = new SceneManagement.Scene(name, index);
+            activeScene = new SceneManagement.Scene(name);
             deferred = new List<MonoBehaviour>();
             try
             {
