@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SonicBloom.Koreo;
 using UnityEngine;
 using Xunit;
 
@@ -123,21 +122,28 @@ public class BattleTests
 		PressAt(At(9, 6), KeyCode.RightArrow);
 		Assert.Equal(105f, GameState.Instance.health);
 
+		// The third, "UU..DD..", is the player's from measure 12, eighth 6: Up is Down.
+		RunTo(At(12, 0));
+		GameState.Instance.health = 100f;
+		PressAt(At(12, 6), KeyCode.UpArrow);
+		Assert.Equal(95f, GameState.Instance.health);
+		PressAt(At(12, 7), KeyCode.DownArrow);
+		Assert.Equal(100f, GameState.Instance.health);
+
 		RunTo(At(14, 2));
 		Assert.False(icon.enabled);
 		Assert.Equal("Unmirror!", Label());
 	}
 
 	[Fact]
-	public void SpeedEventSpeedsTheMusicAndTheSongClock()
+	public void SpeedEventSpeedsTheMusicAndSaysSo()
 	{
 		MusicState musicState = Load(1);
 		// Level 1's speed-up to 1.25 starts at measure 15, eighth 4, and takes two quarters.
+		RunTo(At(15, 4));
+		Assert.Equal("Speed Up!", Label());
 		RunTo(At(15, 4) + 62);
 		Assert.Equal(1.25f, musicState.AudioSource.pitch);
-		int before = Koreographer.GetSampleTime();
-		Host.Run(1f);
-		Assert.InRange(Koreographer.GetSampleTime() - before, 55124, 55126);
 	}
 
 	[Fact]

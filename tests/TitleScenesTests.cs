@@ -49,7 +49,8 @@ public class TitleScenesTests
 		UITutorialScene tutorial = Game.Find<UITutorialScene>();
 		string text = tutorial.label.text;
 		Host.Run(0.5f);
-		Assert.NotEqual(text, tutorial.label.text);
+		Assert.InRange(tutorial.label.text.Length, 1, text.Length - 1);
+		Assert.StartsWith(tutorial.label.text, text);
 
 		Press(KeyCode.Space);
 		Assert.Equal(text, tutorial.label.text);

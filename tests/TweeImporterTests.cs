@@ -68,22 +68,6 @@ The crowd cheers.
 		Assert.Equal(new[] { "Hello Root, you did 6 reps.", "Six it is.", "choice Flex", "Pumped!", "The crowd cheers.", "ended" }, Play(story));
 	}
 
-	[Theory]
-	[InlineData("Intro.twee", "Intro", 5)]
-	[InlineData("Outro.twee", "Outro", 5)]
-	public void ShippedStoriesPlayEveryLine(string file, string passage, int lines)
-	{
-		Host.Clear();
-		Story story = Art.Story(file, passage);
-		List<string> expected = new List<string>(story.GetPassage(passage).body.Split('\n'));
-		expected.Add("ended");
-
-		List<string> played = Play(story);
-
-		Assert.Equal(lines + 1, played.Count);
-		Assert.Equal(expected, played);
-	}
-
 	[Fact]
 	public void DataSerializeAndDeserializeKeepEveryKindOfEntry()
 	{

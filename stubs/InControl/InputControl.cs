@@ -36,11 +36,6 @@ namespace InControl
             get { Refresh(); return state && !lastState; }
         }
 
-        public bool WasReleased
-        {
-            get { Refresh(); return !state && lastState; }
-        }
-
         /// <summary>
         /// True on the frames a held control repeats: first after 0.8 s, then every 0.1 s.
         /// </summary>
@@ -118,7 +113,6 @@ namespace InControl
         /// </summary>
         public float StateThreshold
         {
-            get { return Up.stateThreshold; }
             set { Up.stateThreshold = Down.stateThreshold = Left.stateThreshold = Right.stateThreshold = value; }
         }
 

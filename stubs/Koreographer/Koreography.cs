@@ -11,7 +11,7 @@ namespace SonicBloom.Koreo
     /// </summary>
     public class TempoSectionDef
     {
-        public int StartSample { get; set; }
+        public int StartSample { get; }
         public double SamplesPerBeat { get; set; }
         public int BeatsPerMeasure { get; set; }
 

@@ -106,12 +106,7 @@ namespace UnityEngine
         const float ScreenWidth = 1280f;
         const float ScreenHeight = 720f;
 
-        public float orthographicSize { get; set; }
-
-        public Camera()
-        {
-            orthographicSize = 5f;
-        }
+        public float orthographicSize { get { return 5f; } }
 
         /// <summary>
         /// The first enabled camera on an active object.
@@ -184,12 +179,6 @@ namespace UnityEngine
         {
             get { return (int)position; }
             set { position = value; }
-        }
-
-        public float time
-        {
-            get { return clip == null ? 0f : (float)(position / clip.frequency); }
-            set { position = clip == null ? 0.0 : (double)value * clip.frequency; }
         }
 
         /// <summary>

@@ -188,7 +188,7 @@ namespace UnityEngine
 
     public static class Cursor
     {
-        public static bool visible { get; set; }
+        public static bool visible { set { } }
     }
 
     public struct LayerMask
@@ -210,8 +210,7 @@ namespace UnityEngine
 
     public enum Space
     {
-        World,
-        Self
+        World
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public enum HideFlags
     {
-        None = 0,
         HideInHierarchy = 1
     }
 
@@ -23,7 +22,7 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
+        public HideFlags hideFlags;
 
         // A destroyed object compares equal to null, as in the engine.
         static bool IsNull(Object o)
@@ -43,11 +42,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !(a == b);
-        }
-
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
         }
 
         public override bool Equals(object other)
@@ -135,10 +129,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
         public Transform transform { get; private set; }
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {

@@ -135,14 +135,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
-            if (relativeTo == Space.World)
-            {
-                rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-            }
-            else
-            {
-                localRotation = localRotationValue * Quaternion.AngleAxis(angle, axis);
-            }
+            rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
 
         void MarkChanged()
