@@ -7,12 +7,16 @@ using UnityEngine;
 /// <summary>
 /// Fills a Story from its tweeFile, as the editor's import step would. Each ":: Title [tags]"
 /// starts a passage. In its body, every macro and link is a node of its own and splits the text
-/// around it; each remaining piece of a line that is not blank becomes a LineNode.
+/// around it; each remaining piece of a line that is not blank becomes a LineNode. The macros are
+/// set, if, elseif (or else if), else, endif, display "Title" (or 'Title'), choice [[link]] (once
+/// one is taken, its passage's choices are hidden) and actions [[link]] [[link]] (each hidden
+/// once taken).
 /// </summary>
 public static class TweeImporter
 {
 	static readonly Regex Header = new Regex(@"^::([^\[\n]*)(?:\[([^\]\n]*)\])?.*$", RegexOptions.Multiline);
 	static readonly Regex Token = new Regex(@"<<(.*?)>>|\[\[(.*?)\](?:\[(.*?)\])?\]|\n");
+	static readonly Regex LinkToken = new Regex(@"\[\[(.*?)\](?:\[(.*?)\])?\]");
 	static readonly Regex Variable = new Regex(@"\$([A-Za-z_]\w*)");
 	static readonly Regex Setter = new Regex(@"^\$([A-Za-z_]\w*)\s*(to|=|\+=|-=|\*=|/=)\s*(.*)$");
 	static readonly Regex ConditionToken = new Regex("\"[^\"]*\"|==|!=|>=|<=|>|<|[^\\s\"=!<>]+");
@@ -121,8 +125,8 @@ public static class TweeImporter
 	/// </summary>
 	static StoryNode Macro(Story story, PassageNode passage, StoryNode target, string macro)
 	{
-		Match match = Regex.Match(macro, @"^(\w+)\s*(.*)$");
-		string name = match.Groups[1].Value;
+		Match match = Regex.Match(macro, @"^(else\s+if\b|\w+)\s*(.*)$");
+		string name = Regex.Replace(match.Groups[1].Value, @"\s", string.Empty);
 		string arguments = match.Groups[2].Value.Trim();
 
 		if (name == "set")
@@ -144,8 +148,20 @@ public static class TweeImporter
 		{
 			DisplayNode display = StoryNode.Create<DisplayNode>();
 			display.story = story;
-			display.passageTitle = arguments.Trim('"');
+			display.passageTitle = arguments.Trim('"', '\'');
 			Add(target, display);
+			return target;
+		}
+		if (name == "choice" || name == "actions")
+		{
+			// A choice is keyed by its passage's title, an action by its target.
+			foreach (Match found in LinkToken.Matches(arguments))
+			{
+				LinkNode link = Link(found.Groups[1].Value, found.Groups[2].Value);
+				link.type = (name == "choice") ? LinkType.Choice : LinkType.Action;
+				link.linkID = (name == "choice") ? passage.title : link.toPassage;
+				Add(target, link);
+			}
 			return target;
 		}
 		if (name != "elseif" && name != "else" && name != "endif")

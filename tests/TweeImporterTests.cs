@@ -18,22 +18,24 @@ public class TweeImporterTests
 	{
 		Storyteller storyteller = new GameObject("Storyteller").AddComponent<Storyteller>();
 		storyteller.OnLine.AddListener(delegate (string line) { events.Add(line); });
-		storyteller.OnChoice.AddListener(delegate (PassageNode passage) { events.Add("choice " + passage.links[0].text); });
+		storyteller.OnChoice.AddListener(delegate (PassageNode passage) { events.Add("choice " + string.Join(", ", passage.links.ConvertAll(delegate (LinkNode link) { return link.text; }))); });
 		storyteller.OnEnded.AddListener(delegate { events.Add("ended"); });
 		return storyteller;
 	}
 
 	/// <summary>
-	/// Plays the story to its end: the next line after each line, the first link at a choice.
+	/// Plays the story to its end: the next line after each line, at each choice the next of the
+	/// given links, or the first when none are left.
 	/// </summary>
-	static List<string> Play(Story story)
+	static List<string> Play(Story story, params int[] choices)
 	{
 		List<string> events = new List<string>();
 		Storyteller storyteller = Teller(events);
 		storyteller.StartStory(story);
+		int taken = 0;
 		while (storyteller.IsActive && events.Count < 20)
 		{
-			if (events[events.Count - 1].StartsWith("choice ")) storyteller.NextPassage();
+			if (events[events.Count - 1].StartsWith("choice ")) storyteller.NextPassage(taken < choices.Length ? choices[taken++] : 0);
 			else storyteller.NextLine();
 		}
 		return events;
@@ -50,22 +52,35 @@ public class TweeImporterTests
 Hello $name, you did $reps reps.
 <<if $reps gt 10>>
 Too many.
-<<elseif $reps is 6 and $name eq ""Root"">>
+<<elseif $reps lt 6>>
+Too few.
+<<else if $reps is 6 and $name eq ""Root"">>
 Six it is.
 <<else>>
-Too few.
+Seven.
 <<endif>>
 [[Flex|Stage][$pumped to true]]
-
-:: Stage
-<<if $pumped>>Pumped!<<endif>> <<display ""Bow"">>
+<<choice [[Bow|Bow]]>> <<choice [[Run|Run]]>>
+<<actions [[Wave|Wave]] [[Smile|Smile]]>>
 
 :: Bow
+[[Back|Start]]
+
+:: Wave
+[[Back|Start]]
+
+:: Stage
+<<if $reps gt 10 or $pumped>>Pumped!<<endif>> <<display 'Cheer'>>
+
+:: Cheer
 The crowd cheers.
 ");
+		string[] start = { "Hello Root, you did 6 reps.", "Six it is." };
 
 		Assert.Equal(new[] { "intro", "stage" }, story.GetPassage("Start").tags);
-		Assert.Equal(new[] { "Hello Root, you did 6 reps.", "Six it is.", "choice Flex", "Pumped!", "The crowd cheers.", "ended" }, Play(story));
+		// Taking an action hides only that action; taking a choice hides its passage's choices.
+		Assert.Equal(new[] { start[0], start[1], "choice Flex, Bow, Run, Wave, Smile", "choice Back", start[0], start[1], "choice Flex, Bow, Run, Smile",
+			"choice Back", start[0], start[1], "choice Flex, Smile", "Pumped!", "The crowd cheers.", "ended" }, Play(story, 3, 0, 1, 0, 0));
 	}
 
 	[Fact]
@@ -115,24 +130,5 @@ The crowd cheers.
 		Story story = Import(":: Start\n<<set $x to 6>><<set $x " + operation + " 2>>$x");
 
 		Assert.Equal(new[] { expected, "ended" }, Play(story));
-	}
-
-	[Theory]
-	[InlineData(LinkType.Link, true)]
-	[InlineData(LinkType.Choice, false)]
-	[InlineData(LinkType.Action, false)]
-	public void ChoiceAndActionLinksAreOfferedUntilTakenOnce(LinkType type, bool offeredAgain)
-	{
-		Story story = Import(":: Start\n[[Again|Start]]");
-		LinkNode link = (LinkNode)story.GetPassage("Start").children[0];
-		link.type = type;
-		link.linkID = "again";
-		List<string> events = new List<string>();
-		Storyteller storyteller = Teller(events);
-
-		storyteller.StartStory(story);
-		storyteller.NextPassage();
-
-		Assert.Equal(offeredAgain ? new[] { "choice Again", "choice Again" } : new[] { "choice Again", "ended" }, events);
 	}
 }
