@@ -28,6 +28,15 @@ public class InputSampleTests
 	}
 
 	[Fact]
+	public void LookShowsTheCubeTurnedAndTintedAfterHolds()
+	{
+		Game.Load("BasicExample");
+		Program.Execute("hold RightArrow 0.5");
+		Program.Execute("hold JoystickButton0 0.1");
+		Assert.Equal("Cube | at (0, 0, 0) | rotation (0, 110, 0) | scale (1, 1, 1) | colour (1, 0.5, 0.5, 1)" + Environment.NewLine, Program.Look());
+	}
+
+	[Fact]
 	public void KeyboardAndMouseExampleLogsItsErrorOnce()
 	{
 		TextWriter console = Console.Out;
