@@ -15,8 +15,8 @@ using UnityEngine;
 public static class TweeImporter
 {
 	static readonly Regex Header = new Regex(@"^::([^\[\n]*)(?:\[([^\]\n]*)\])?.*$", RegexOptions.Multiline);
-	static readonly Regex Token = new Regex(@"<<(.*?)>>|\[\[(.*?)\](?:\[(.*?)\])?\]|\n");
 	static readonly Regex LinkToken = new Regex(@"\[\[(.*?)\](?:\[(.*?)\])?\]");
+	static readonly Regex Token = new Regex(@"<<(.*?)>>|" + LinkToken + @"|\n");
 	static readonly Regex Variable = new Regex(@"\$([A-Za-z_]\w*)");
 	static readonly Regex Setter = new Regex(@"^\$([A-Za-z_]\w*)\s*(to|=|\+=|-=|\*=|/=)\s*(.*)$");
 	static readonly Regex ConditionToken = new Regex("\"[^\"]*\"|==|!=|>=|<=|>|<|[^\\s\"=!<>]+");
