@@ -73,6 +73,7 @@ public static partial class Scenes
 	{
 		UIFade fade = gameObject.AddComponent<UIFade>();
 		fade.whitePanel = Child("WhitePanel", gameObject.transform).AddComponent<Image>();
+		fade.whitePanel.color = new Color(1f, 1f, 1f, 0f);
 		fade.blackPanel = Child("BlackPanel", gameObject.transform).AddComponent<Image>();
 		return fade;
 	}

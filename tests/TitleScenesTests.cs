@@ -99,6 +99,9 @@ public class TitleScenesTests
 	{
 		Game.Load("_BodyBattleTutorial2");
 		Host.Run(0.5f);
+		UIFade fade = Game.Find<UIFade>();
+		Assert.Equal(0f, fade.whitePanel.color.a);
+		Assert.Equal(0f, fade.blackPanel.color.a);
 
 		Press(KeyCode.Escape);
 
