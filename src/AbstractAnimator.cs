@@ -219,7 +219,8 @@ public abstract class AbstractAnimator : MonoBehaviour
         CurrentAnimation = clip;
         IsPlaying = true;
 
-        CurrentFrame = GetFrameFromPercentage(PercentComplete);
+        // Backwards, the frame is counted from the last one, as PlayFromFrame counts it.
+        CurrentFrame = Direction < 0 ? CurrentAnimation.NumberOfFrames - 1 - GetFrameFromPercentage(PercentComplete) : GetFrameFromPercentage(PercentComplete);
         // Keeping elapsedTime in step with PercentComplete makes the next tick continue from here.
         // For example, 0.25 of a 2 s clip gives 0.5 s.
         elapsedTime = PercentComplete * CurrentAnimation.Duration;

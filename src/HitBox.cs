@@ -63,6 +63,7 @@ public class HitBox : HitArea
 	{
 		colliderSize = boxCollider.size;
 		colliderOffset = boxCollider.offset;
+		UpdateVertices();
     }
 
     /// <summary>
@@ -88,9 +89,9 @@ public class HitBox : HitArea
 		var aabbMax = boxCollider.bounds.max;
 		aabb = Rect.MinMaxRect(aabbMin.x, aabbMin.y, aabbMax.x, aabbMax.y);
 		// Clearing hasChanged makes the other getters reuse these values until the transform
-		// changes again; any other reader of hasChanged on this transform will also see it
-		// cleared.
-		tf.hasChanged = false;
+		// changes again. Another area on this object reads the same flag, so it stays set there.
+		if(GetComponents<HitArea>().Length == 1)
+			tf.hasChanged = false;
     }
 
 	public override bool IsOverlapping(HitArea area)

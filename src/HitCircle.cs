@@ -54,6 +54,7 @@ public class HitCircle : HitArea
     public override void UpdateCollider()
 	{
 		colliderOffset = circleCollider.offset;
+		UpdateVertices();
     }
 
     /// <summary>
@@ -67,8 +68,10 @@ public class HitCircle : HitArea
         radius = circleCollider.bounds.extents.x;
 
         aabb = Rect.MinMaxRect(centre.x - radius, centre.y - radius, centre.x + radius, centre.y + radius);
-		// Clearing hasChanged here means later getters reuse the cached centre and radius.
-		tf.hasChanged = false;
+		// Clearing hasChanged here means later getters reuse the cached centre and radius. Another
+		// area on this object reads the same flag, so it stays set there.
+		if(GetComponents<HitArea>().Length == 1)
+			tf.hasChanged = false;
     }
 
 	public override bool IsOverlapping(HitArea area)

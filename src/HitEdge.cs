@@ -42,8 +42,7 @@ public class HitEdge : HitArea
 	}
 
 	/// <summary>
-	/// The vertices are not built here, and the first getter call builds them while hasChanged is
-	/// set.
+	/// UpdateCollider sizes the array and builds the vertices.
 	/// </summary>
 	protected override void Awake()
 	{
@@ -61,6 +60,7 @@ public class HitEdge : HitArea
 		points = edgeCollider.points;
 		vertices = new Vector2[points.Length];
 		colliderOffset = edgeCollider.offset;
+		UpdateVertices();
     }
 
     /// <summary>
@@ -77,8 +77,9 @@ public class HitEdge : HitArea
 		var aabbMax = edgeCollider.bounds.max;
 		aabb = Rect.MinMaxRect(aabbMin.x, aabbMin.y, aabbMax.x, aabbMax.y);
 		// Clearing hasChanged lets the getters reuse these cached values until the transform moves
-		// again.
-		tf.hasChanged = false;
+		// again. Another area on this object reads the same flag, so it stays set there.
+		if(GetComponents<HitArea>().Length == 1)
+			tf.hasChanged = false;
     }
 
 	public override bool IsOverlapping(HitArea area)

@@ -42,7 +42,7 @@ public class HitPolygon : HitArea
 	}
 
 	/// <summary>
-	/// The vertices are built lazily through the getters, and UpdateCollider only sizes the array.
+	/// UpdateCollider sizes the array and builds the vertices.
 	/// </summary>
 	protected override void Awake()
 	{
@@ -59,6 +59,7 @@ public class HitPolygon : HitArea
 		points = polygonCollider.points;
 		vertices = new Vector2[points.Length];
 		colliderOffset = polygonCollider.offset;
+		UpdateVertices();
     }
 
     /// <summary>
@@ -75,8 +76,9 @@ public class HitPolygon : HitArea
 		var aabbMax = polygonCollider.bounds.max;
 		aabb = Rect.MinMaxRect(aabbMin.x, aabbMin.y, aabbMax.x, aabbMax.y);
 		// Clearing hasChanged makes the getters reuse the cached geometry until the transform
-		// changes.
-		tf.hasChanged = false;
+		// changes. Another area on this object reads the same flag, so it stays set there.
+		if(GetComponents<HitArea>().Length == 1)
+			tf.hasChanged = false;
     }
 
 	public override bool IsOverlapping(HitArea area)

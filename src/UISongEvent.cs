@@ -33,6 +33,8 @@ public class UISongEvent : MonoBehaviour {
             else {
                 label.text = "Unmirror!";
             }
+            // A new label ends the last one's animation, so its delayed clear can't blank this one.
+            StopAllCoroutines();
             StartCoroutine(AnimateLabel());
         }
         else if (songEvent is SpeedEvent) {
@@ -46,10 +48,12 @@ public class UISongEvent : MonoBehaviour {
             else {
                 label.text = "Speed Up!";
             }
+            StopAllCoroutines();
             StartCoroutine(AnimateLabel());
         }
         else if (songEvent is SongCompleteEvent) {
             label.text = "Song Complete!";
+            StopAllCoroutines();
             StartCoroutine(AnimateLabel());
         }
     }

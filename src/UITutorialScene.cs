@@ -22,21 +22,22 @@ public class UITutorialScene : MonoBehaviour {
 
     /// <summary>
     /// The text typed on the label is the source; blank it, then start revealing only after the
-    /// fade-in finishes.
+    /// fade-in finishes, unless a press during the fade-in has already shown it all.
     /// </summary>
     IEnumerator Start() {
         tutorialText = label.text;
         label.text = string.Empty;
-        yield return StartCoroutine(Auto.Wait(fade.startingDuration));
         revealCharactersRoutine = RevealCharacters(tutorialText);
-        StartCoroutine(revealCharactersRoutine);
+        yield return StartCoroutine(Auto.Wait(fade.startingDuration));
+        if (revealCharactersRoutine != null)
+            StartCoroutine(revealCharactersRoutine);
     }
 
     void Update() {
         if (PlayerActions.Instance.Submit.WasPressed || Input.GetMouseButtonDown(0)) {
             audioSource.PlayOneShot(menuClickClip);
 
-            // A press during the reveal shows the full text at once; only a press after that
+            // A press before the reveal ends shows the full text at once; only a press after that
             // leaves the scene.
             if (revealCharactersRoutine != null) {
                 StopCoroutine(revealCharactersRoutine);

@@ -68,6 +68,23 @@ public class AnimationTests
 	}
 
 	[Fact]
+	public void BackwardsPlayStartsOnTheLastFrameOrTheOneGiven()
+	{
+		Host.Clear();
+		SpriteAnimator animator = Animator(null, Art.Animation("spin", 4, 10f, LoopMode.Loop));
+		animator.Direction = -1;
+		animator.Play("spin");
+		Assert.Equal("spin 3", Shown(animator));
+		Host.Run(0.05f);
+		Assert.Equal("spin 3", Shown(animator));
+
+		animator.PlayFromFrame("spin", 1);
+		Assert.Equal("spin 1", Shown(animator));
+		Host.Run(0.05f);
+		Assert.Equal("spin 1", Shown(animator));
+	}
+
+	[Fact]
 	public void TriggerFiresOnItsFrameEvenWhenATickSkipsIt()
 	{
 		Host.Clear();

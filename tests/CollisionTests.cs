@@ -191,6 +191,39 @@ public class CollisionTests
 	}
 
 	[Theory]
+	[InlineData("box")]
+	[InlineData("circle")]
+	[InlineData("polygon")]
+	[InlineData("edge")]
+	public void UpdateColliderAfterAnEditRebuildsTheShapeInPlace(string kind)
+	{
+		Host.Clear();
+		HitArea area = Make(kind, 0f, 0f);
+		Near(0f, 0f, area.Centre);
+
+		area.collider2D.offset = new Vector2(1f, 0f);
+		area.UpdateCollider();
+		Near(1f, 0f, area.Centre);
+		Assert.Equal(2f, area.GetFarthestPointInDirection(new Vector2(1f, 0f)).x, 3);
+	}
+
+	[Fact]
+	public void TwoAreasOnOneObjectBothFollowItsMove()
+	{
+		Host.Clear();
+		HitArea box = Make("box", 0f, 0f);
+		box.gameObject.AddComponent<CircleCollider2D>().radius = 1f;
+		HitCircle circle = box.gameObject.AddComponent<HitCircle>();
+		Near(0f, 0f, box.Centre);
+		Near(0f, 0f, circle.Centre);
+
+		box.transform.position = new Vector3(3f, 0f, 0f);
+		Near(3f, 0f, box.Centre);
+		Near(3f, 0f, circle.Centre);
+		Near(4f, 0f, circle.GetFarthestPointInDirection(new Vector2(1f, 0f)));
+	}
+
+	[Theory]
 	[InlineData("box", "box", 5f, 0f, 3f, 1f, 0f)]
 	[InlineData("box", "circle", 5f, 0f, 3f, 1f, 0f)]
 	[InlineData("circle", "circle", 5f, 0f, 3f, 1f, 0f)]

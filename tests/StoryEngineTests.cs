@@ -48,11 +48,14 @@ public class StoryEngineTests
 		ifNode.children.Add(Line(Text("Brave!")));
 		ifNode.elseNode = StoryNode.Create<ElseNode>();
 		ifNode.elseNode.children.Add(Line(Text("Timid.")));
+		DisplayNode missing = StoryNode.Create<DisplayNode>();
+		missing.passageTitle = "Nowhere";
 
 		Story story = ScriptableObject.CreateInstance<Story>();
 		story.startingPassage = "Start";
 		story.AddPassage(Passage("Start", Line(Text("Hello, "), Text("carrot.")), Line(Text("Ready?")), link));
-		story.AddPassage(Passage("End", ifNode));
+		story.AddPassage(Passage("End", ifNode, missing));
+		missing.story = story;
 
 		Storyteller storyteller = new GameObject("Storyteller").AddComponent<Storyteller>();
 		List<string> events = new List<string>();

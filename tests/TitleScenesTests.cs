@@ -56,6 +56,14 @@ public class TitleScenesTests
 		Assert.Equal(text, tutorial.label.text);
 		Press(KeyCode.Space);
 		Assert.Equal("_Nipples", Game.Scene);
+
+		// A press during the fade-in, before the reveal starts, shows the whole text too.
+		Game.Load("_NipplesTutorial");
+		tutorial = Game.Find<UITutorialScene>();
+		Press(KeyCode.Space);
+		Host.Run(1f);
+		Assert.Equal(text, tutorial.label.text);
+		Assert.Equal("_NipplesTutorial", Game.Scene);
 	}
 
 	[Theory]

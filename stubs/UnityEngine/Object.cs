@@ -202,6 +202,19 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponents<T>()
+        {
+            List<T> found = new List<T>();
+            foreach (Component component in components)
+            {
+                if (!component.destroyed && component is T)
+                {
+                    found.Add((T)(object)component);
+                }
+            }
+            return found.ToArray();
+        }
+
         public T GetComponentInChildren<T>()
         {
             T[] found = GetComponentsInChildren<T>();
@@ -264,6 +277,11 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return gameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
