@@ -230,13 +230,7 @@ namespace UnityEngine
 
         void CollectInChildren<T>(List<T> found)
         {
-            foreach (Component component in components)
-            {
-                if (!component.destroyed && component is T)
-                {
-                    found.Add((T)(object)component);
-                }
-            }
+            found.AddRange(GetComponents<T>());
             foreach (Transform child in transform.children)
             {
                 child.gameObject.CollectInChildren(found);
