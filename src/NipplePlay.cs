@@ -8,7 +8,7 @@ public class NipplePlay : UnityEngine.MonoBehaviour
 	/// Health moves only by satisfaction deltas, so this minigame can add at most this much to
 	/// health.
 	/// </summary>
-	public const float MaxSatisfaction = 66.666664f;
+	public const float MaxSatisfaction = GameState.startingHealth / 3f;
 
 	public UnityEngine.Transform cursor;
 	public UnityEngine.UI.Text label;

@@ -51,7 +51,7 @@ public class Puppet : MonoBehaviour
         if (GameState.Instance.health <= 0f) 
         {
             // Health runs from 0 to 200; 200 is the same ceiling ScoreTargetPose clamps to.
-            GameState.Instance.health = 200f;
+            GameState.Instance.health = GameState.startingHealth;
         }
     }
 
@@ -262,7 +262,7 @@ public class Puppet : MonoBehaviour
         int penalty = 5 - (int)score;
 
         GameState.Instance.health += (scores - penalty);
-        GameState.Instance.health = Mathf.Clamp(GameState.Instance.health, 0f, 200f);
+        GameState.Instance.health = Mathf.Clamp(GameState.Instance.health, 0f, GameState.startingHealth);
 
         totalScoreForPattern += scores;
         totalPenaltyForPattern += penalty;

@@ -22,7 +22,7 @@ public class UINippleSatisfactionMeter : MonoBehaviour
         }
 
         // Normalised against the 200 health maximum.
-        float value = GameState.Instance.health / 200f;
+        float value = GameState.Instance.health / GameState.startingHealth;
         
         // A new clip plays only when the meter rises and nothing is already playing.
         if (value > previousValue && !audioSource.isPlaying)
