@@ -40,8 +40,8 @@ public class PatternEvent : SongEvent
         {
             if (poses[i] != Pose.Idle)
             {
-                // 5 points per non-Idle pose, matching the best Score value.
-                totalPossible += 5;
+                // Each non-Idle pose can earn the best Score value, 5 points.
+                totalPossible += (int)Score.Marvelous;
             }
         }
 

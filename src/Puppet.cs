@@ -259,7 +259,7 @@ public class Puppet : MonoBehaviour
     private void ScoreTargetPose(Score score)
     {
         int scores = (int)score;
-        int penalty = 5 - (int)score;
+        int penalty = (int)Score.Marvelous - (int)score;
 
         GameState.Instance.health += (scores - penalty);
         GameState.Instance.health = Mathf.Clamp(GameState.Instance.health, 0f, GameState.startingHealth);
