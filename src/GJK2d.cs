@@ -207,8 +207,7 @@ public class GJK2D
         Vector2 p1 = shape1.GetFarthestPointInDirection(direction);
         // The support of A - B is A's farthest point along d minus B's farthest point along -d.
         Vector2 p2 = shape2.GetFarthestPointInDirection(-direction);
-        Vector2 p = p1 - p2;
-        return p;
+        return p1 - p2;
     }
     private static MinkowskiSumPoint Supports(HitArea shape1, HitArea shape2, Vector2 direction)
     {

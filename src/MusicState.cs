@@ -361,15 +361,13 @@ public class MusicState : UnityEngine.MonoBehaviour
 
 	public float GetTimeInSeconds(SongTime time)
 	{
-		// Despite its name, this value is in samples; the division by sample rate below turns it
-		// into seconds. With 22050 samples per beat, 4 beats and 44100 Hz, measure 2 eighth 3 is
+		// Both parts are in samples; the division by sample rate below turns them into seconds.
+		// With 22050 samples per beat, 4 beats and 44100 Hz, measure 2 eighth 3 is
 		// (176400 + 33075) / 44100 ≈ 4.75 s.
-		float beatsSeconds = (float)time.measure * (float)tempoSection.SamplesPerBeat * (float)tempoSection.BeatsPerMeasure;
-		float quarterSeconds = (float)time.eighth * ((float)tempoSection.SamplesPerBeat / 2f);
+		float measureSamples = (float)time.measure * (float)tempoSection.SamplesPerBeat * (float)tempoSection.BeatsPerMeasure;
+		float eighthSamples = (float)time.eighth * ((float)tempoSection.SamplesPerBeat / 2f);
 
-		float targetSeconds = (beatsSeconds + quarterSeconds) / (float)SonicBloom.Koreo.Koreographer.GetSampleRate();
-
-		return targetSeconds;
+		return (measureSamples + eighthSamples) / (float)SonicBloom.Koreo.Koreographer.GetSampleRate();
 	}
 
 	public Score GetScoreForTargetTime(SongTime targetTime)
