@@ -366,18 +366,18 @@ public class SAT2D
             }
             else
             {
-                float normal = rayDotNormal / segmentDotNormal;
+                float crossing = rayDotNormal / segmentDotNormal;
 
                 // An edge the ray is entering raises start, and an edge it is leaving lowers end.
                 if(segmentDotNormal < 0f)
                 {
-                    if(normal > start)
-                        start = normal;
+                    if(crossing > start)
+                        start = crossing;
                 }
                 else
                 {
-                    if(normal < end)
-                        end = normal;
+                    if(crossing < end)
+                        end = crossing;
                 }
 
                 if(start > end)
@@ -410,8 +410,8 @@ public class SAT2D
         var orig = vertices[index];
         var next = (index >= vertices.Length - 1) ? vertices[0] : vertices[index + 1];
         var edge = next - orig;
-        var editEdge = new Vector2(-edge.y, edge.x);
-        return Calculator.Normalize(editEdge);
+        var perpendicular = new Vector2(-edge.y, edge.x);
+        return Calculator.Normalize(perpendicular);
     }
 
     // Taken from Real-Time Collision Detection (2004)

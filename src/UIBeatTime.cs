@@ -24,12 +24,12 @@ public class UIBeatTime : MonoBehaviour
         float measureTime = tempoSection.GetMeasureTimeFromSampleTime(sampleTime);
         float quarterTime = tempoSection.GetBeatTimeFromSampleTime(sampleTime);
         // With two divisions per beat the result counts eighth notes.
-        float eigthTime = tempoSection.GetBeatTimeFromSampleTime(sampleTime, 2); // Number of divisions.
+        float eighthTime = tempoSection.GetBeatTimeFromSampleTime(sampleTime, 2); // Number of divisions.
 
         currentTime.measure = Mathf.FloorToInt(measureTime);
         // % 4 and % 8 give the position within the measure, e.g. beat 9 becomes quarter 1.
         currentTime.quarter = Mathf.FloorToInt(quarterTime) % 4;
-        currentTime.eighth = Mathf.FloorToInt(eigthTime) % 8;
+        currentTime.eighth = Mathf.FloorToInt(eighthTime) % 8;
         text.text = "Measure: " + currentTime.measure + "\nQuarter: " + currentTime.quarter + "\nEighth: " + currentTime.eighth;
     }
 }

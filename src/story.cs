@@ -45,8 +45,8 @@ public class Story : ScriptableObject
 	/// </summary>
 	public PassageNode GetPassage(string passageName)
 	{
-		int storyIndex = keys.IndexOf(passageName);
-		return (storyIndex >= 0) ? values[storyIndex] : null;
+		int passageIndex = keys.IndexOf(passageName);
+		return (passageIndex >= 0) ? values[passageIndex] : null;
 	}
 
 	public bool HasPassage(string passageName)
